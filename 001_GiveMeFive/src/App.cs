@@ -40,7 +40,7 @@ namespace GiveMeFive
 							_Instance.OAuthSettings = new OAuthSettings(
 								Settings.ClientID,
                                 string.Empty,
-								"https://mobi.campus.example/Login/",
+								Settings.ServerUrl + "/Login/",
 								"http://mobi.campus.example/m/",
 								"校園身分驗證服務",
 								false

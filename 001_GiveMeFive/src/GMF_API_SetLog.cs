@@ -26,7 +26,7 @@ namespace GiveMeFive
 		/// </summary>
 		public GMF_API_SetLog()
 		{
-            this._urlURL = "https://mobi.campus.example/GiveMe5API/api/GiveMeFive/SetLog";
+            this._urlURL = Helpers.Settings.ServerUrl + "/GiveMe5API/api/GiveMeFive/SetLog";
             this._UserAccount = PELBERIO.UserData.Basic.UserAccount;
 		}
 

@@ -161,5 +161,60 @@ namespace GiveMeFive
             public string topic { get; set; }
             public string situation { get; set; }
         }
+
+        /// <summary>
+        /// Class:ReadJSONByGroup
+        /// 分類內容JSON（課程樹陣列）填入列表；無法解析時丟出例外
+        /// </summary>
+        protected class ReadJSONByGroup
+        {
+            /// <summary>
+            /// 列表資料
+            /// </summary>
+            ListView listView;
+
+            public ReadJSONByGroup(ListView listView)
+            {
+                this.listView = listView;
+            }
+
+            /// <summary>
+            /// 每個課程一列（topic、situation）
+            /// </summary>
+            public void Read(JToken m_exe)
+            {
+                var cells = new List<cellInfo>();
+                foreach (JToken item in (JArray)m_exe)
+                {
+                    GMF_ContentModelsWithChilds2 content = item.ToObject<GMF_ContentModelsWithChilds2>();
+                    cells.Add(new cellInfo()
+                    {
+                        GMF_Content = content,
+                        topic = description(content, "topic"),
+                        situation = description(content, "situation")
+                    });
+                }
+
+                listView.ItemTemplate = new DataTemplate(typeof(TextCell));
+                listView.ItemTemplate.SetBinding(TextCell.TextProperty, "topic");
+                listView.ItemTemplate.SetBinding(TextCell.DetailProperty, "situation");
+                listView.ItemsSource = cells;
+
+                // don't forget to tell the control your are done refreshing
+                if (listView.IsRefreshing)
+                    listView.EndRefresh();
+            }
+
+            /// <summary>
+            /// 第二層（1st）描述：eng、cht 依序以空白連接
+            /// </summary>
+            string description(GMF_ContentModelsWithChilds2 content, string type)
+            {
+                GMF_ContentModelsWithChilds2 child = content.childs.First(c => c.type == type);
+                return string.Join(" ", child.descriptions
+                    .Where(d => d.lang == "eng" || d.lang == "cht")
+                    .Select(d => d.content));
+            }
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace GiveMeFive
         /// </summary>
         public GMF_ContentViewPage(): base()
         {
-            SetBinding(Page.TitleProperty, "content");
+            this.SetBinding(Page.TitleProperty, "content");
             NavigationPage.SetHasNavigationBar(this, true);
 
             Label headerLabel = new Label();

@@ -30,7 +30,7 @@ namespace GiveMeFive
 
                 var selected = (GMF_GroupModel)e.SelectedItem;
                 // group_id is inserted unchanged into the request path for the content list.
-                string urlUrl = string.Format("http://203.0.113.11:8730/api/Activity/GetContentFromGroup/{0}", selected.group_id);
+                string urlUrl = string.Format(Helpers.Settings.PlatformUrl + "/api/Activity/GetContentFromGroup/{0}", selected.group_id);
                 this.Navigation.PushAsync(new GMF_ContentListPage(selected.name, urlUrl));
                 ((ListView)sender).SelectedItem = null;
             };
@@ -44,7 +44,7 @@ namespace GiveMeFive
         /// </summary>
         protected async void get()
         {
-            string urlURL = "http://203.0.113.11:8730/api/Item/100";
+            string urlURL = Helpers.Settings.PlatformUrl + "/api/Item/100";
 
             HttpClient client= new HttpClient();
             client.DefaultRequestHeaders.Accept.Add(
@@ -70,7 +70,7 @@ namespace GiveMeFive
                         items.Add(new GMF_GroupModel()
                         {
                             name = parseResponse["datatable"]["data"][i]["name"].ToString(),
-                            group_id = parseResponse["datatable"]["data"][i]["group_id"].ToString()
+                            group_id = int.Parse(parseResponse["datatable"]["data"][i]["group_id"].ToString())
                         });
                     }
                 }

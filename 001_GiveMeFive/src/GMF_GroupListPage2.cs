@@ -44,7 +44,7 @@ namespace GiveMeFive
 
                 new GMF_API_SetLog().Set("Touch \"" + group.group_id + "-" + group.value  + "\" 分類 Button", "主題分類 Page");
 
-                string urlURL = string.Format("https://mobi.campus.example/GiveMe5API/api/GiveMeFive/GetContentFromGroup/{0}", group.group_id);
+                string urlURL = string.Format(Helpers.Settings.ServerUrl + "/GiveMe5API/api/GiveMeFive/GetContentFromGroup/{0}", group.group_id);
                 this.Navigation.PushAsync(new GMF_ContentListPage2(group.value, urlURL));
                 ((ListView)sender).SelectedItem = null;
             };
@@ -76,7 +76,7 @@ namespace GiveMeFive
         { 
             // Create an HTTP client object
             HttpClient httpClient = new HttpClient();
-            string urlJSON = "https://mobi.campus.example/GiveMe5API/api/GiveMeFive/GetGroup";
+            string urlJSON = Helpers.Settings.ServerUrl + "/GiveMe5API/api/GiveMeFive/GetGroup";
 
             // Get resource from url.
             var httpResponse = await httpClient.GetAsync(urlJSON);
@@ -99,6 +99,8 @@ namespace GiveMeFive
                 {
                     groups.Add(item.ToObject<GMF_GroupModel2>());
                 }
+                listView.ItemTemplate = new DataTemplate(typeof(TextCell));
+                listView.ItemTemplate.SetBinding(TextCell.TextProperty, "value");
                 listView.ItemsSource = groups;
             }
             else
@@ -106,6 +108,10 @@ namespace GiveMeFive
                 new GMF_API_SetLog().Set("Get Fail 主題分類 Page", "主題分類");
                 this.DisplayAlert("Notice", "Get Fail: " + httpResponse.StatusCode, "確定");
             }
+
+            // don't forget to tell the control your are done refreshing
+            if (listView.IsRefreshing)
+                listView.EndRefresh();
         }
     }
 }

@@ -35,7 +35,7 @@ namespace PELBERIO.Droid
             string appVersion = "0.0";
             string languageCode = "TW";
             string appId_ = Application.Context.PackageName;
-            string appPlayStoreUrl = string.Format("https://play.google.com/store/apps/details?id={0}&hl={1}",appId_,languageCode);
+            string appPlayStoreUrl = string.Format(Helpers.Settings.StoreUrl + "/store/apps/details?id={0}&hl={1}",appId_,languageCode);
             string url = appPlayStoreUrl;
 
             var client = new HttpClient();

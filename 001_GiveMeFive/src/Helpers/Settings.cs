@@ -24,6 +24,12 @@ namespace GiveMeFive.Helpers
 
         private const string UserName_Key = "username_key";
         private static readonly string UserName_Default = string.Empty;
+
+        private const string ServerUrl_Key = "server_url_key";
+        private static readonly string ServerUrl_Default = "https://mobi.campus.example";
+
+        private const string PlatformUrl_Key = "platform_url_key";
+        private static readonly string PlatformUrl_Default = "http://203.0.113.11:8730";
         #endregion
 
 
@@ -54,6 +60,28 @@ namespace GiveMeFive.Helpers
             get
             {
                 return AppSettings.GetValueOrDefault<string>(ClientID_Key, ClientID_Default);
+            }
+        }
+
+        /// <summary>
+        /// Scheme and host of the campus API and its sign-in.
+        /// </summary>
+        public static string ServerUrl
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault<string>(ServerUrl_Key, ServerUrl_Default);
+            }
+        }
+
+        /// <summary>
+        /// Scheme and host of the older gamification platform.
+        /// </summary>
+        public static string PlatformUrl
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault<string>(PlatformUrl_Key, PlatformUrl_Default);
             }
         }
 

@@ -19,6 +19,12 @@ namespace PELBERIO.Helpers
         private const string AccessToken_Key = "Access_Token_key";
         private static readonly string AccessToken_Default = string.Empty;
 
+        private const string DataApiUrl_Key = "data_api_url_key";
+        private static readonly string DataApiUrl_Default = "https://mobi.example";
+
+        private const string StoreUrl_Key = "store_url_key";
+        private static readonly string StoreUrl_Default = "https://play.google.com";
+
         public static ISettings AppSettings
         {
             get
@@ -36,6 +42,28 @@ namespace PELBERIO.Helpers
             {
                 return AppSettings.GetValueOrDefault<string>(ClientID_Key, ClientID_Default);
             }		
+        }
+
+        /// <summary>
+        /// Scheme and host of the user data service.
+        /// </summary>
+        public static string DataApiUrl
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault<string>(DataApiUrl_Key, DataApiUrl_Default);
+            }
+        }
+
+        /// <summary>
+        /// Scheme and host of the store page read by CheckVersion.
+        /// </summary>
+        public static string StoreUrl
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault<string>(StoreUrl_Key, StoreUrl_Default);
+            }
         }
 
         public static string AccessToken

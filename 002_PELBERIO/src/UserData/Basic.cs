@@ -50,7 +50,7 @@ namespace PELBERIO.UserData
         private static void get()
         {
             // Client id and access token are placed in the path as they are.
-            var uri = string.Format("https://mobi.example/DataApi/userdata/{0}/{1}/basic"
+            var uri = string.Format(Settings.DataApiUrl + "/DataApi/userdata/{0}/{1}/basic"
                 , Settings.ClientID
                 , Settings.AccessToken);
             var client = new HttpClient();
