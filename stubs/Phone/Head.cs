@@ -32,6 +32,11 @@ namespace GiveMeFive.Phone
 
         public bool Ended { get; private set; }
 
+        /// <summary>
+        /// The alert waiting for an answer, if any.
+        /// </summary>
+        public AlertArguments Alert => _Alerts.Count > 0 ? _Alerts.Peek() : null;
+
         public static void Main(string[] args)
         {
             PlatformServices.Init();
@@ -113,9 +118,9 @@ namespace GiveMeFive.Phone
         public void Command(string command)
         {
             int number;
-            if (_Alerts.Count > 0)
+            AlertArguments alert = Alert;
+            if (alert != null)
             {
-                AlertArguments alert = _Alerts.Peek();
                 if (int.TryParse(command, out number) && number >= 1 && number <= (alert.Accept == null ? 1 : 2))
                 {
                     _Alerts.Dequeue();
