@@ -132,7 +132,8 @@ namespace GiveMeFive.Phone
             if (command == "quit")
             {
                 _App.SendSleep();
-                Ended = true;
+                // A moment for the app's last posts, as a phone does not end it at once.
+                System.Threading.Tasks.Task.Delay(1000).ContinueWith(t => MainLoop.Post(() => Ended = true));
                 return;
             }
             if (command == "sleep" || command == "resume")
