@@ -23,6 +23,7 @@ namespace GiveMeFive.Phone
         string _Shown;
         string _Account;
         bool _SigningIn;
+        bool _Quitting;
 
         public Head(TextWriter output)
         {
@@ -131,6 +132,9 @@ namespace GiveMeFive.Phone
             }
             if (command == "quit")
             {
+                if (_Quitting)
+                    return;
+                _Quitting = true;
                 _App.SendSleep();
                 // A moment for the app's last posts, as a phone does not end it at once.
                 System.Threading.Tasks.Task.Delay(1000).ContinueWith(t => MainLoop.Post(() => Ended = true));
