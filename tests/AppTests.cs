@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
-using System.Net.Http;
 using GiveMeFive;
 using PELBERIO.UserData;
 using Xamarin.Forms;
@@ -11,20 +8,6 @@ namespace Tests
 {
     public class AppTests
     {
-        static string Token(string account, string password)
-        {
-            using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
-            {
-                var form = new FormUrlEncodedContent(new Dictionary<string, string>
-                {
-                    ["client_id"] = "tests", ["redirect_uri"] = "http://r/", ["response_type"] = "token",
-                    ["account"] = account, ["password"] = password
-                });
-                string fragment = client.PostAsync(Stage.Url + "/Login/", form).Result.Headers.Location.Fragment;
-                return fragment.Split('&')[0].Split('=')[1];
-            }
-        }
-
         [Fact]
         public void WithoutAStoredTokenTheAppStartsOnLoginPageAndSignInShowsTheProfile()
         {
@@ -60,11 +43,11 @@ namespace Tests
         public void SaveTokenStoresItFillsBasicAndAnnouncesIt()
         {
             Stage.Home();
+            string token = Settings.AccessToken;
             Basic.CleanUp();
             int announced = 0;
             MessagingCenter.Subscribe<App>(this, "Authenticated", app => announced++);
 
-            string token = Token("s1021001", "five-5");
             Stage.Do(() => App.Instance.SaveToken(token));
             MessagingCenter.Unsubscribe<App>(this, "Authenticated");
 

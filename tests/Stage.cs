@@ -63,10 +63,10 @@ namespace Tests
         /// <summary>
         /// Signs in on LoginPage when it shows, then goes back to the profile.
         /// </summary>
-        public static void Home(string account = "s1021001", string password = "five-5")
+        public static void Home()
         {
             if (Head.VisiblePage is LoginPage)
-                Type(account, password);
+                Type("s1021001", "five-5");
             Do(() => ((NavigationPage)App.Instance.MainPage).PopToRootAsync());
             Run(() => Head.VisiblePage is ProfilePage page && page.Content is TableView);
         }

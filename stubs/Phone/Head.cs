@@ -140,12 +140,14 @@ namespace GiveMeFive.Phone
                 System.Threading.Tasks.Task.Delay(1000).ContinueWith(t => MainLoop.Post(() => Ended = true));
                 return;
             }
-            if (command == "sleep" || command == "resume")
+            if (command == "sleep")
             {
-                if (command == "sleep")
-                    _App.SendSleep();
-                else
-                    _App.SendResume();
+                _App.SendSleep();
+                return;
+            }
+            if (command == "resume")
+            {
+                _App.SendResume();
                 return;
             }
             if (_Visible is LoginPage)
@@ -164,7 +166,7 @@ namespace GiveMeFive.Phone
             }
             else if (command == "back" && _App.MainPage is NavigationPage nav && nav.StackDepth > 1)
                 nav.PopAsync();
-            else if (command == "refresh" && FirstList(_Visible) is ListView list && list.IsPullToRefreshEnabled && !list.IsRefreshing)
+            else if (command == "refresh" && (Shown(_Visible) as ContentPage)?.Content is ListView list && list.IsPullToRefreshEnabled && !list.IsRefreshing)
                 ((IListViewController)list).SendRefreshing();
             else
                 _Out.WriteLine("? " + command);
@@ -229,9 +231,8 @@ namespace GiveMeFive.Phone
                 for (int i = 0; i < tabs.Children.Count; i++)
                     text.AppendLine((tabs.Children[i] == tabs.CurrentPage ? "*" : " ") + "tab " + (i + 1) + ": "
                         + tabs.Children[i].Title + " (" + tabs.Children[i].IconImageSource + ")");
-                page = tabs.CurrentPage;
             }
-            if (page is ContentPage content)
+            if (Shown(page) is ContentPage content)
                 Draw(content.Content, text);
             foreach (AlertArguments alert in _Alerts.Take(1))
             {
@@ -283,7 +284,10 @@ namespace GiveMeFive.Phone
             }
         }
 
-        static string Describe(Cell cell)
+        /// <summary>
+        /// A cell in one line: a TextCell's text and detail, a ViewCell's labels.
+        /// </summary>
+        string Describe(Cell cell)
         {
             switch (cell)
             {
@@ -291,27 +295,19 @@ namespace GiveMeFive.Phone
                     return textCell.Text + (string.IsNullOrEmpty(textCell.Detail) ? "" : " | " + textCell.Detail);
                 case ViewCell viewCell:
                     var labels = new StringBuilder();
-                    Labels(viewCell.View, labels);
-                    return labels.ToString().Trim();
+                    Draw(viewCell.View, labels);
+                    return string.Join(" ", labels.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries));
                 default:
                     return cell.ToString();
             }
         }
 
-        static void Labels(View view, StringBuilder labels)
+        /// <summary>
+        /// The page whose content is shown: a TabbedPage's current tab, else the page itself.
+        /// </summary>
+        static Page Shown(Page page)
         {
-            if (view is Label label)
-                labels.Append(label.Text + " ");
-            else if (view is Layout<View> layout)
-                foreach (View child in layout.Children)
-                    Labels(child, labels);
-        }
-
-        static ListView FirstList(Page page)
-        {
-            if (page is TabbedPage tabs)
-                page = tabs.CurrentPage;
-            return (page as ContentPage)?.Content as ListView;
+            return page is TabbedPage tabs ? tabs.CurrentPage : page;
         }
     }
 }

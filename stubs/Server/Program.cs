@@ -73,10 +73,10 @@ namespace GiveMeFive.Server
             app.MapGet("/api/Activity/GetContentFromGroup/{id}", (string id) =>
                 Json(data["platform"]["activities"][id] ?? new JsonArray()));
 
-            app.MapPost("/Login/", (HttpRequest request) =>
+            app.MapPost("/Login/", async (HttpRequest request) =>
             {
-                IFormCollection form = request.ReadFormAsync().Result;
-                JsonNode user = User(data, u => (string)u["account"] == form["account"] && (string)u["password"] == form["password"]);
+                IFormCollection form = await request.ReadFormAsync();
+                JsonNode user = data["users"].AsArray().FirstOrDefault(u => (string)u["account"] == form["account"] && (string)u["password"] == form["password"]);
                 if (user == null || form["response_type"] != "token")
                     return Results.Redirect(form["redirect_uri"] + "#error=access_denied");
 
@@ -109,11 +109,6 @@ namespace GiveMeFive.Server
             });
 
             return app;
-        }
-
-        static JsonNode User(JsonNode data, Func<JsonNode, bool> match)
-        {
-            return data["users"].AsArray().FirstOrDefault(match);
         }
 
         static IResult Json(JsonNode node)
