@@ -32,6 +32,7 @@ namespace Tests
 
             Stage.Type("4", "1");
             Stage.Visible<LoginPage>();
+            Assert.False(App.Instance.IsAuthenticated);
             Assert.Empty(Settings.AccessToken);
             Assert.Empty(Basic.UserName);
 

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using GiveMeFive;
 using Refractored.Xam.Settings;
 using Xamarin.Forms;
@@ -65,6 +67,7 @@ namespace Tests
             Stage.Run(() => Stage.Head.Alert != null);
             Assert.Equal("伺服器傳輸錯誤", Stage.Head.Alert.Title);
             Stage.Type("1");
+            Assert.False(((ListView)Stage.Visible<GMF_ContentListPage2>().Content).IsRefreshing);
 
             Stage.Do(() => Navigation.PushAsync(new GMF_ContentListPage2("沒有", Stage.Url + "/down")));
             Stage.Run(() => Stage.Head.Alert != null);
@@ -84,13 +87,51 @@ namespace Tests
             ListView contents = Stage.Loaded(Stage.Visible<GMF_ContentListPage>());
             Assert.Equal(new[]
             {
-                "1.Greeting\nGoodmorning,teacher!|早安，老師！",
-                "1.Greeting\nGoodmorning,teacher!|apolitegreeting",
-                "2.Thanks\nThankyouverymuch.|非常謝謝你。"
+                "1. Greeting\nGood morning, teacher!|早安，老師！",
+                "1. Greeting\nGood morning, teacher!|a polite greeting",
+                "2. Thanks\nThank you very much.|非常謝謝你。"
             }, Stage.Rows(contents));
 
             Stage.Type("3");
             Assert.Equal("Thanks", Stage.Visible<GMF_ContentViewPage>().Title);
+        }
+
+        [Fact]
+        public void AServerThatIsDownEndsEachRefreshAndTheAppGoesOn()
+        {
+            Stage.Home();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string down = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            CrossSettings.Current.AddOrUpdateValue("server_url_key", down);
+            CrossSettings.Current.AddOrUpdateValue("platform_url_key", down);
+            try
+            {
+                // Touching 主題 also posts its log entry to the server that is down.
+                Stage.Type("1");
+                Stage.Run(() => Stage.Head.Alert != null);
+                Assert.Equal("伺服器傳輸錯誤", Stage.Head.Alert.Title);
+                Stage.Type("1");
+                Assert.False(((ListView)Stage.Visible<GMF_GroupListPage2>().Content).IsRefreshing);
+
+                Stage.Do(() => Navigation.PushAsync(new GMF_ContentListPage2("沒有", down)));
+                Stage.Run(() => Stage.Head.Alert != null);
+                Stage.Type("1");
+                Assert.False(((ListView)Stage.Visible<GMF_ContentListPage2>().Content).IsRefreshing);
+
+                Stage.Do(() => Navigation.PushAsync(new GMF_GroupListPage()));
+                Assert.Null(Stage.Loaded(Stage.Visible<GMF_GroupListPage>()).ItemsSource);
+            }
+            finally
+            {
+                CrossSettings.Current.AddOrUpdateValue("server_url_key", Stage.Url);
+                CrossSettings.Current.AddOrUpdateValue("platform_url_key", Stage.Url);
+            }
+
+            // A reply that is not a list of contents.
+            Stage.Do(() => Navigation.PushAsync(new GMF_ContentListPage("壞資料", Stage.Url + "/api/Item/100")));
+            Assert.Null(Stage.Loaded(Stage.Visible<GMF_ContentListPage>()).ItemsSource);
         }
 
         [Fact]

@@ -134,6 +134,7 @@ namespace GiveMeFive
 			new GMF_API_SetLog().Set("Logout", "App");
 			new GMF_API_SetLog().Set("CleanUp UserData", "App", 1d);
 			Settings.CleanUp();
+			_Token = null;
 			Basic.CleanUp();
 			new GMF_API_SetLog().Set("Open Login Page", "App", 2d);
 			_NavPage.Navigation.PushModalAsync(new LoginPage());

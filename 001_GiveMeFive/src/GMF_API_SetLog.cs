@@ -76,8 +76,16 @@ namespace GiveMeFive
                 await Task.Delay((int)(sleepSec * 1000));
             }
 
-            HttpResponseMessage response = await httpClient.PostAsync(urlURL, c);
-            await response.Content.ReadAsStringAsync();
+            // 離線或伺服器無回應時，此筆紀錄不送出
+            try
+            {
+                HttpResponseMessage response = await httpClient.PostAsync(urlURL, c);
+                await response.Content.ReadAsStringAsync();
+            }
+            catch (Exception)
+            {
+            }
+            httpClient.Dispose();
 
             return;
         }

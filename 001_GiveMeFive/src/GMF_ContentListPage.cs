@@ -58,47 +58,53 @@ namespace GiveMeFive
             client.DefaultRequestHeaders.Accept.Add(
                 new MediaTypeWithQualityHeaderValue("application/json"));
 
-            HttpResponseMessage response = await client.GetAsync(urlURL);
-            // On a failed status the previous items stay, and only the refresh indicator is
-            // stopped.
-            if (response.IsSuccessStatusCode)
+            // On a failed status, a failed request or a reply that cannot be read the previous
+            // items stay, and only the refresh indicator is stopped.
+            try
             {
-                Task<String> responseBodyAsync = response.Content.ReadAsStringAsync();
-                await responseBodyAsync;
-
-                string jsonResp = (string)responseBodyAsync.Result;
-                // Every space is removed, including inside string values, so "Good morning" is
-                // listed as "Goodmorning". The text must be a JSON array, or JArray.Parse throws.
-                jsonResp = jsonResp.Replace(" ", "");
-                JArray bocApiResp = JArray.Parse(jsonResp);
-
-                var items = new List<GMF_ContentModel>();
-                foreach (var c in bocApiResp)
+                HttpResponseMessage response = await client.GetAsync(urlURL);
+                if (response.IsSuccessStatusCode)
                 {
-                    // ".." searches every depth of the element. Each content is paired with each
-                    // value, so 2 contents and 3 values give 6 rows; no content or no value gives
-                    // none.
-                    var contentTypes = c.SelectTokens("..content");
-                    var explainTypes = c.SelectTokens("..value");
-                  
-                    foreach (var contentType in contentTypes) 
+                    Task<String> responseBodyAsync = response.Content.ReadAsStringAsync();
+                    await responseBodyAsync;
+
+                    string jsonResp = (string)responseBodyAsync.Result;
+                    // The text must be a JSON array, or JArray.Parse throws.
+                    jsonResp = jsonResp.Trim();
+                    JArray bocApiResp = JArray.Parse(jsonResp);
+
+                    var items = new List<GMF_ContentModel>();
+                    foreach (var c in bocApiResp)
                     {
-                        foreach (var explainType in explainTypes) 
+                        // ".." searches every depth of the element. Each content is paired with each
+                        // value, so 2 contents and 3 values give 6 rows; no content or no value gives
+                        // none.
+                        var contentTypes = c.SelectTokens("..content");
+                        var explainTypes = c.SelectTokens("..value");
+                  
+                        foreach (var contentType in contentTypes) 
                         {
-                            items.Add(new GMF_ContentModel()
+                            foreach (var explainType in explainTypes) 
                             {
-                                content = contentType.ToString(),
-                                explain = explainType.ToString(),
-                            });
+                                items.Add(new GMF_ContentModel()
+                                {
+                                    content = contentType.ToString(),
+                                    explain = explainType.ToString(),
+                                });
+                            }
                         }
                     }
-                }
 
-                listView.ItemTemplate = new DataTemplate(typeof(TextCell));
-                listView.ItemTemplate.SetBinding(TextCell.TextProperty, "content");
-                listView.ItemTemplate.SetBinding(TextCell.DetailProperty, "explain");
-                listView.ItemsSource = items;
+                    listView.ItemTemplate = new DataTemplate(typeof(TextCell));
+                    listView.ItemTemplate.SetBinding(TextCell.TextProperty, "content");
+                    listView.ItemTemplate.SetBinding(TextCell.DetailProperty, "explain");
+                    listView.ItemsSource = items;
+                }
             }
+            catch (Exception)
+            {
+            }
+            client.Dispose();
 
             // don't forget to tell the control your are done refreshing
             if (listView.IsRefreshing)

@@ -114,35 +114,37 @@ namespace GiveMeFive
             HttpClient httpClient = new HttpClient();
             string urlJSON = urlURL;
 
-            // Get resource from url.
-            var httpResponse = await httpClient.GetAsync(urlJSON);
-
-            if (httpResponse.IsSuccessStatusCode)
+            try
             {
-                // Get response bodys.
-                string httpContent = await httpResponse.Content.ReadAsStringAsync();
+                // Get resource from url.
+                var httpResponse = await httpClient.GetAsync(urlJSON);
 
-                // 解析JSON
-                var m_exe = JValue.Parse(httpContent);
-
-                // 資料填入
-                try
+                if (httpResponse.IsSuccessStatusCode)
                 {
+                    // Get response bodys.
+                    string httpContent = await httpResponse.Content.ReadAsStringAsync();
+
+                    // 解析JSON
+                    var m_exe = JValue.Parse(httpContent);
+
+                    // 資料填入
                     new ReadJSONByGroup(listView).Read(m_exe);
                 }
-                catch (Exception e)
+                else
                 {
-                    this.DisplayAlert("伺服器傳輸錯誤", "請稍候 5 至 10 分鐘後再試一次", "確定");
-
-                    return;
+                    new GMF_API_SetLog().Set("Get Fail \"" + this.Title + "\" 分類 Page", this.Title);
+                    this.DisplayAlert("Notice", "Get Fail: " + httpResponse.StatusCode, "確定");
                 }
-
             }
-            else
+            catch (Exception e)
             {
-                new GMF_API_SetLog().Set("Get Fail \"" + this.Title + "\" 分類 Page", this.Title);
-                this.DisplayAlert("Notice", "Get Fail: " + httpResponse.StatusCode, "確定");
+                this.DisplayAlert("伺服器傳輸錯誤", "請稍候 5 至 10 分鐘後再試一次", "確定");
             }
+            httpClient.Dispose();
+
+            // don't forget to tell the control your are done refreshing
+            if (listView.IsRefreshing)
+                listView.EndRefresh();
 
             return;
         }

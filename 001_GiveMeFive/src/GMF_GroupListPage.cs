@@ -50,37 +50,45 @@ namespace GiveMeFive
             client.DefaultRequestHeaders.Accept.Add(
                 new MediaTypeWithQualityHeaderValue("application/json"));
 
-            HttpResponseMessage response = await client.GetAsync(urlURL);
-            if (response.IsSuccessStatusCode)
+            // A failed request or a reply that cannot be read leaves the list as it was.
+            try
             {
-                string jsonResp = await response.Content.ReadAsStringAsync();
-                JObject parseResponse = JObject.Parse(jsonResp);
-
-                var items = new List<GMF_GroupModel>();
-                // Rows are read only when the first table is named GetMiniGameGroupTable.
-                // Otherwise an empty list replaces the current one.
-                if ((string)parseResponse.SelectToken("datatable.tables[0].name") == "GetMiniGameGroupTable")
+                HttpResponseMessage response = await client.GetAsync(urlURL);
+                if (response.IsSuccessStatusCode)
                 {
-                    // datatable.data must be present when the name matches. Each row needs name
-                    // and group_id, or ToString on the missing field throws
-                    // NullReferenceException.
-                    int count = parseResponse["datatable"]["data"].Count();
-                    for (int i = 0; i < count; i++)
-                    {
-                        items.Add(new GMF_GroupModel()
-                        {
-                            name = parseResponse["datatable"]["data"][i]["name"].ToString(),
-                            group_id = int.Parse(parseResponse["datatable"]["data"][i]["group_id"].ToString())
-                        });
-                    }
-                }
+                    string jsonResp = await response.Content.ReadAsStringAsync();
+                    JObject parseResponse = JObject.Parse(jsonResp);
 
-                // Rows show name, with group_id as the detail line.
-                listView.ItemTemplate = new DataTemplate(typeof(TextCell));
-                listView.ItemTemplate.SetBinding(TextCell.TextProperty, "name");
-                listView.ItemTemplate.SetBinding(TextCell.DetailProperty, "group_id");
-                listView.ItemsSource = items;
+                    var items = new List<GMF_GroupModel>();
+                    // Rows are read only when the first table is named GetMiniGameGroupTable.
+                    // Otherwise an empty list replaces the current one.
+                    if ((string)parseResponse.SelectToken("datatable.tables[0].name") == "GetMiniGameGroupTable")
+                    {
+                        // datatable.data must be present when the name matches. Each row needs name
+                        // and group_id, or ToString on the missing field throws
+                        // NullReferenceException.
+                        int count = parseResponse["datatable"]["data"].Count();
+                        for (int i = 0; i < count; i++)
+                        {
+                            items.Add(new GMF_GroupModel()
+                            {
+                                name = parseResponse["datatable"]["data"][i]["name"].ToString(),
+                                group_id = int.Parse(parseResponse["datatable"]["data"][i]["group_id"].ToString())
+                            });
+                        }
+                    }
+
+                    // Rows show name, with group_id as the detail line.
+                    listView.ItemTemplate = new DataTemplate(typeof(TextCell));
+                    listView.ItemTemplate.SetBinding(TextCell.TextProperty, "name");
+                    listView.ItemTemplate.SetBinding(TextCell.DetailProperty, "group_id");
+                    listView.ItemsSource = items;
+                }
             }
+            catch (Exception)
+            {
+            }
+            client.Dispose();
 
             // don't forget to tell the control your are done refreshing
             if (listView.IsRefreshing)

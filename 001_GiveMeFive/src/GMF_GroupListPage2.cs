@@ -78,36 +78,44 @@ namespace GiveMeFive
             HttpClient httpClient = new HttpClient();
             string urlJSON = Helpers.Settings.ServerUrl + "/GiveMe5API/api/GiveMeFive/GetGroup";
 
-            // Get resource from url.
-            var httpResponse = await httpClient.GetAsync(urlJSON);
-
-            if (httpResponse.IsSuccessStatusCode)
+            try
             {
-                // Get response bodys.
-                string httpContent = await httpResponse.Content.ReadAsStringAsync();
+                // Get resource from url.
+                var httpResponse = await httpClient.GetAsync(urlJSON);
 
-                // 解析JSON
-                var m_exe = JValue.Parse(httpContent);
-
-                // 資料填入
-                var datas = m_exe.Children()
-                    .Where(m => (string)m.SelectToken("type") == "group")
-                    .Select(m => m);
-
-                var groups = new List<GMF_GroupModel2>();
-                foreach (var item in datas)
+                if (httpResponse.IsSuccessStatusCode)
                 {
-                    groups.Add(item.ToObject<GMF_GroupModel2>());
+                    // Get response bodys.
+                    string httpContent = await httpResponse.Content.ReadAsStringAsync();
+
+                    // 解析JSON
+                    var m_exe = JValue.Parse(httpContent);
+
+                    // 資料填入
+                    var datas = m_exe.Children()
+                        .Where(m => (string)m.SelectToken("type") == "group")
+                        .Select(m => m);
+
+                    var groups = new List<GMF_GroupModel2>();
+                    foreach (var item in datas)
+                    {
+                        groups.Add(item.ToObject<GMF_GroupModel2>());
+                    }
+                    listView.ItemTemplate = new DataTemplate(typeof(TextCell));
+                    listView.ItemTemplate.SetBinding(TextCell.TextProperty, "value");
+                    listView.ItemsSource = groups;
                 }
-                listView.ItemTemplate = new DataTemplate(typeof(TextCell));
-                listView.ItemTemplate.SetBinding(TextCell.TextProperty, "value");
-                listView.ItemsSource = groups;
+                else
+                {
+                    new GMF_API_SetLog().Set("Get Fail 主題分類 Page", "主題分類");
+                    this.DisplayAlert("Notice", "Get Fail: " + httpResponse.StatusCode, "確定");
+                }
             }
-            else
+            catch (Exception)
             {
-                new GMF_API_SetLog().Set("Get Fail 主題分類 Page", "主題分類");
-                this.DisplayAlert("Notice", "Get Fail: " + httpResponse.StatusCode, "確定");
+                this.DisplayAlert("伺服器傳輸錯誤", "請稍候 5 至 10 分鐘後再試一次", "確定");
             }
+            httpClient.Dispose();
 
             // don't forget to tell the control your are done refreshing
             if (listView.IsRefreshing)

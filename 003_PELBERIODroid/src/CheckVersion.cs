@@ -62,6 +62,7 @@ namespace PELBERIO.Droid
 
             finally
             {
+                client.Dispose();
                 if (html != null)
                 {
                     HtmlDocument doc = new HtmlDocument();

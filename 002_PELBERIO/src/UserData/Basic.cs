@@ -72,6 +72,8 @@ namespace PELBERIO.UserData
             }
             finally
             {
+                client.Dispose();
+
                 // Runs after any caught request failure, where tempjson is still null, so the
                 // cached values stay unchanged.
                 if (tempjson != null)
