@@ -201,10 +201,6 @@ namespace GiveMeFive
                 listView.ItemTemplate.SetBinding(TextCell.TextProperty, "topic");
                 listView.ItemTemplate.SetBinding(TextCell.DetailProperty, "situation");
                 listView.ItemsSource = cells;
-
-                // don't forget to tell the control your are done refreshing
-                if (listView.IsRefreshing)
-                    listView.EndRefresh();
             }
 
             /// <summary>
