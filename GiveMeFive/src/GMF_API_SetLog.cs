@@ -62,7 +62,6 @@ namespace GiveMeFive
         protected async void post(string app_event, string location, string note, string UserAccount, double sleepSec)
         {
             HttpClient httpClient = new HttpClient();
-            string urlURL = this._urlURL;
             JObject jo = new JObject();
             jo.Add("app_event", app_event);
             jo.Add("location", location);
@@ -79,7 +78,7 @@ namespace GiveMeFive
             // 離線或伺服器無回應時，此筆紀錄不送出
             try
             {
-                HttpResponseMessage response = await httpClient.PostAsync(urlURL, c);
+                HttpResponseMessage response = await httpClient.PostAsync(this._urlURL, c);
                 await response.Content.ReadAsStringAsync();
             }
             catch (Exception)

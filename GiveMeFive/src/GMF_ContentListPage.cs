@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using PELBERIO;
 using Newtonsoft.Json.Linq;
-using System.Threading.Tasks;
 
 namespace GiveMeFive
 {
@@ -65,31 +64,28 @@ namespace GiveMeFive
                 HttpResponseMessage response = await client.GetAsync(urlURL);
                 if (response.IsSuccessStatusCode)
                 {
-                    Task<String> responseBodyAsync = response.Content.ReadAsStringAsync();
-                    await responseBodyAsync;
-
-                    string jsonResp = (string)responseBodyAsync.Result;
+                    string jsonResp = await response.Content.ReadAsStringAsync();
                     // The text must be a JSON array, or JArray.Parse throws.
                     jsonResp = jsonResp.Trim();
-                    JArray bocApiResp = JArray.Parse(jsonResp);
+                    JArray contents = JArray.Parse(jsonResp);
 
                     var items = new List<GMF_ContentModel>();
-                    foreach (var c in bocApiResp)
+                    foreach (var c in contents)
                     {
                         // ".." searches every depth of the element. Each content is paired with each
                         // value, so 2 contents and 3 values give 6 rows; no content or no value gives
                         // none.
-                        var contentTypes = c.SelectTokens("..content");
-                        var explainTypes = c.SelectTokens("..value");
+                        var contentTokens = c.SelectTokens("..content");
+                        var explainTokens = c.SelectTokens("..value");
                   
-                        foreach (var contentType in contentTypes) 
+                        foreach (var contentToken in contentTokens) 
                         {
-                            foreach (var explainType in explainTypes) 
+                            foreach (var explainToken in explainTokens) 
                             {
                                 items.Add(new GMF_ContentModel()
                                 {
-                                    content = contentType.ToString(),
-                                    explain = explainType.ToString(),
+                                    content = contentToken.ToString(),
+                                    explain = explainToken.ToString(),
                                 });
                             }
                         }

@@ -112,12 +112,11 @@ namespace GiveMeFive
         {
             //建立URL
             HttpClient httpClient = new HttpClient();
-            string urlJSON = urlURL;
 
             try
             {
                 // Get resource from url.
-                var httpResponse = await httpClient.GetAsync(urlJSON);
+                var httpResponse = await httpClient.GetAsync(urlURL);
 
                 if (httpResponse.IsSuccessStatusCode)
                 {
@@ -125,10 +124,10 @@ namespace GiveMeFive
                     string httpContent = await httpResponse.Content.ReadAsStringAsync();
 
                     // 解析JSON
-                    var m_exe = JValue.Parse(httpContent);
+                    var json = JValue.Parse(httpContent);
 
                     // 資料填入
-                    new ReadJSONByGroup(listView).Read(m_exe);
+                    new ReadJSONByGroup(listView).Read(json);
                 }
                 else
                 {
@@ -136,7 +135,7 @@ namespace GiveMeFive
                     this.DisplayAlert("Notice", "Get Fail: " + httpResponse.StatusCode, "確定");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 this.DisplayAlert("伺服器傳輸錯誤", "請稍候 5 至 10 分鐘後再試一次", "確定");
             }
@@ -183,10 +182,10 @@ namespace GiveMeFive
             /// <summary>
             /// 每個課程一列（topic、situation）
             /// </summary>
-            public void Read(JToken m_exe)
+            public void Read(JToken json)
             {
                 var cells = new List<cellInfo>();
-                foreach (JToken item in (JArray)m_exe)
+                foreach (JToken item in (JArray)json)
                 {
                     GMF_ContentModelsWithChilds2 content = item.ToObject<GMF_ContentModelsWithChilds2>();
                     cells.Add(new cellInfo()

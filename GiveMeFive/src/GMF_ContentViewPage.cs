@@ -52,11 +52,11 @@ namespace GiveMeFive
             // Every character of Environment.NewLine is a separator, and only the first piece is
             // dropped. When NewLine is "\r\n", "1. A\r\nB\r\nC" becomes "B\r\n\r\nC": the empty
             // pieces come back as blank lines, and Trim removes the leading one.
-            string[] test = content.Split(Environment.NewLine.ToCharArray()).Skip(1).ToArray();
-            string content1 = String.Join(Environment.NewLine, test).Trim();
+            string[] bodyLines = content.Split(Environment.NewLine.ToCharArray()).Skip(1).ToArray();
+            string body = String.Join(Environment.NewLine, bodyLines).Trim();
 
             Label headerLabel = new Label();
-            headerLabel.Text = content1;
+            headerLabel.Text = body;
 
             Label subLabel = new Label();
             subLabel.Text = explain;
@@ -82,7 +82,7 @@ namespace GiveMeFive
         {
             NavigationPage.SetHasNavigationBar(this, true);
 
-            string contentType = string.Empty;
+            string contentText = string.Empty;
 
             if (content.childs != null)
             {
@@ -149,15 +149,15 @@ namespace GiveMeFive
                                             // "Hi.\n你好。\n", and the closing blank line follows.
                                             if (sentence_description.lang == "eng")
                                             {
-                                                contentType += sentence_description.content + "\n";
+                                                contentText += sentence_description.content + "\n";
                                             }
                                             else if (sentence_description.lang == "cht")
                                             {
-                                                contentType += sentence_description.content + "\n";
+                                                contentText += sentence_description.content + "\n";
                                             }
                                         }
 
-                                        contentType += "\n";
+                                        contentText += "\n";
                                     }
                                 }
                             }
@@ -190,11 +190,11 @@ namespace GiveMeFive
                                                     {
                                                         if (vocabularyGroup_description.lang == "eng")
                                                         {
-                                                            contentType += vocabularyGroup_description.content + "\n";
+                                                            contentText += vocabularyGroup_description.content + "\n";
                                                         }
                                                         else if (vocabularyGroup_description.lang == "cht")
                                                         {
-                                                            contentType += vocabularyGroup_description.content + "\n";
+                                                            contentText += vocabularyGroup_description.content + "\n";
                                                         }
                                                     }
                                                 }
@@ -208,7 +208,7 @@ namespace GiveMeFive
                                                         // nested entries.
                                                         if (vocabularyGroup_extend.type == "word class")
                                                         {
-                                                            contentType += vocabularyGroup_extend.value + "\n";
+                                                            contentText += vocabularyGroup_extend.value + "\n";
                                                         }
                                                     }
                                                 }
@@ -218,7 +218,7 @@ namespace GiveMeFive
                                                     // The returned block always ends with a dashed
                                                     // separator line, so every vocabulary with children
                                                     // is closed by one.
-                                                    contentType += ChildParserFromVocabulary(vocabularyGroup);
+                                                    contentText += ChildParserFromVocabulary(vocabularyGroup);
                                                 }
                                             }
                                         }
@@ -236,7 +236,7 @@ namespace GiveMeFive
 
             Label contentLabel = new Label();
             // Trim removes the trailing newlines and the blank line left by the last block.
-            contentLabel.Text = contentType.Trim();
+            contentLabel.Text = contentText.Trim();
 
             // Build the page.
             this.Content = new ScrollView

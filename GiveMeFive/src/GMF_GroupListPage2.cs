@@ -89,10 +89,10 @@ namespace GiveMeFive
                     string httpContent = await httpResponse.Content.ReadAsStringAsync();
 
                     // 解析JSON
-                    var m_exe = JValue.Parse(httpContent);
+                    var json = JValue.Parse(httpContent);
 
                     // 資料填入
-                    var datas = m_exe.Children()
+                    var datas = json.Children()
                         .Where(m => (string)m.SelectToken("type") == "group")
                         .Select(m => m);
 

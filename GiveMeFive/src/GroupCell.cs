@@ -72,9 +72,9 @@ namespace GiveMeFive
         private static void OnButtonClicked(object sender, EventArgs e)
         {
             Button button = (Button)sender;
-            object orderCode = button.CommandParameter;
+            object item = button.CommandParameter;
             ((ContentPage)((ListView)((StackLayout)button.ParentView).ParentView).ParentView).DisplayAlert("Clicked",
-                orderCode + " button was clicked", "OK");
+                item + " button was clicked", "OK");
         }
     }
 }

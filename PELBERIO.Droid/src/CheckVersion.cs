@@ -26,36 +26,34 @@ namespace PELBERIO.Droid
         public string GetCurrentAppVersion()
         {
             Context context = Application.Context;
-            string getAppVersion = context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
-            return getAppVersion;
+            return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
         }
 
         public string GetLatestAppVersionFromOnlineStore()
         {
             string appVersion = "0.0";
             string languageCode = "TW";
-            string appId_ = Application.Context.PackageName;
-            string appPlayStoreUrl = string.Format(Helpers.Settings.StoreUrl + "/store/apps/details?id={0}&hl={1}",appId_,languageCode);
-            string url = appPlayStoreUrl;
+            string appId = Application.Context.PackageName;
+            string appPlayStoreUrl = string.Format(Helpers.Settings.StoreUrl + "/store/apps/details?id={0}&hl={1}",appId,languageCode);
 
             var client = new HttpClient();
             string html = null;
 
             try
             {
-                HttpResponseMessage response = client.GetAsync(url).Result;
+                HttpResponseMessage response = client.GetAsync(appPlayStoreUrl).Result;
                 response.EnsureSuccessStatusCode();
                 html = response.Content.ReadAsStringAsync().Result;
                    
 
 
             }
-            catch (HttpRequestException e)
+            catch (HttpRequestException)
             {
 
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
@@ -90,15 +88,10 @@ namespace PELBERIO.Droid
 
         public bool HaveNewerAppVersionFromOnlineStore()
         {
-            bool haveNewerVersion = false;
-
             Version currentVersion = Version.Parse(GetCurrentAppVersion());
             Version onlineVersion = Version.Parse(GetLatestAppVersionFromOnlineStore());
 
-            haveNewerVersion = (onlineVersion.CompareTo(currentVersion) > 0);
-          
-
-            return haveNewerVersion;
+            return onlineVersion.CompareTo(currentVersion) > 0;
         }
 
 

@@ -30,8 +30,7 @@ namespace PELBERIO.Droid
             get
             {
                 Context context = Application.Context;
-                string versionName = context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
-                return versionName;
+                return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
 
             }
         }
@@ -43,8 +42,7 @@ namespace PELBERIO.Droid
             get
             {
                 Context context = Application.Context;
-                int versionCode = context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionCode;
-                return versionCode;
+                return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionCode;
             }
 
         }
